@@ -18,7 +18,6 @@ using System.Waf.Applications;
 using Evmeria.Business.Framework.Wpf.Services;
 using System.Reflection;
 using Evmeria.Orpheus.Service.Logging;
-using Evmeria.Business.Framework.ExceptionHandling;
 using System.Configuration;
 using Evmeria.IM.BusinessObjects;
 using Evmeria.IM.ClinicalAPI;
