@@ -125,8 +125,8 @@ namespace Evmeria.IM.ClinicalAPI
             char[] charArray = nhsNo.ToCharArray();
             //Declare a generic list of char and give it the characters in our character array
             List<char> charList = new List<char>(charArray);
-            //Declare a list of int and give it the character array list converted to int's using type conversion
-            List<int> intList = charList.ConvertAll<int>(c => Convert.ToInt32(c));
+            //Declare a list of int and give it each character's digit value; a character that is no digit throws
+            List<int> intList = charList.ConvertAll<int>(c => int.Parse(c.ToString()));
             //Return the array of these int's
             return intList.ToArray();
         }
