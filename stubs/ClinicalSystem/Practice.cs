@@ -1,3 +1,7 @@
+/*
+ * Part of the clinical system stand-in: the practice data it serves, read from Practice.xml, and
+ * its own consultation types.
+ */
 using System;
 using System.Xml.Serialization;
 using Evmeria.IM.BusinessObjects;
