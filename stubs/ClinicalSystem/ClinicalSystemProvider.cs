@@ -62,16 +62,18 @@ namespace ClinicalSystem
 
         public string GetOrganisations(bool loggedOnUserOnly)
         {
+            string organisationID = this.LoggedOnUser.OrganisationID;
             ClinicalOrganisationCol organisations = new ClinicalOrganisationCol();
             organisations.ClinicalOrganisation = this.practice.ClinicalOrganisationCol.ClinicalOrganisation
-                .Where(o => !loggedOnUserOnly || o.OrganisationID == this.LoggedOnUser.OrganisationID).ToList();
+                .Where(o => !loggedOnUserOnly || o.OrganisationID == organisationID).ToList();
             return organisations.ConvertClinicalObjToXml();
         }
 
         public string GetUsers()
         {
+            string organisationID = this.LoggedOnUser.OrganisationID;
             ClinicalUserCol users = new ClinicalUserCol();
-            users.ClinicalUser = this.practice.ClinicalUserCol.ClinicalUser.Where(u => u.OrganisationID == this.LoggedOnUser.OrganisationID).ToList();
+            users.ClinicalUser = this.practice.ClinicalUserCol.ClinicalUser.Where(u => u.OrganisationID == organisationID).ToList();
             return users.ConvertClinicalObjToXml();
         }
 
