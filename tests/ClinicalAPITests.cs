@@ -30,6 +30,7 @@ namespace Evmeria.IM.Tests
             provider.ConfigureForClinicalSystem((int)EvmeriaIMEnums.ClinicalSystemTypes.Emis, emis);
             Assert.Equal("1", emis["SystemId"]);
             Assert.Equal("P1", provider.supplierProductId);
+            provider.ConfigureForClinicalSystem((int)EvmeriaIMEnums.ClinicalSystemTypes.Emis, emis);
 
             KeyNotFoundException missing = Assert.Throws<KeyNotFoundException>(() => provider.ConfigureSystem(new Dictionary<string, string> { { "SystemId", "1" }, { "ProductId", "P1" } }));
             Assert.All(new[] { "ClinicalAPIFolder", "ServerIPAddress", "UCI", "VOL" }, name => Assert.Contains("1- " + name, missing.Message));
@@ -43,12 +44,13 @@ namespace Evmeria.IM.Tests
         }
 
         [Fact]
-        public void Misys28PassesTheDictionaryFormButNotTheConfigurationForm()
+        public void Misys28PassesBothFormsAndTheConfigurationFormNamesItsProperties()
         {
             ClinicalAPIProviderBase provider = new ClinicalAPIProviderBase();
             provider.ConfigureSystem(new Dictionary<string, string> { { "SystemId", "5" }, { "ProductId", "P1" }, { "ClinicalAPIFolder", "ClinicalAPI" } });
             EvmeriaIMConfiguration config = new EvmeriaIMConfiguration { SystemId = 5, ProductId = "P1", ClinicalAPIFolder = "ClinicalAPI" };
-            Assert.Throws<Exception>(() => provider.ConfigureSystem(config));
+            provider.ConfigureSystem(config);
+            Assert.Equal(5, provider.systemType);
 
             config.SystemId = (int)EvmeriaIMEnums.ClinicalSystemTypes.Emis;
             KeyNotFoundException missing = Assert.Throws<KeyNotFoundException>(() => provider.ConfigureSystem(config));

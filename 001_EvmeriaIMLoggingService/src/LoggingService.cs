@@ -33,7 +33,7 @@ namespace Evmeria.IM.LoggingService
         /// </summary>
         private ILoggingConfig logConfig = null;        
 
-        public LoggingService()
+        public LoggingService() : this(new EvmeriaIMConfiguration())
         {
             
         }

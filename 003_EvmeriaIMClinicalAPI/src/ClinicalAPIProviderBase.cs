@@ -81,13 +81,13 @@ namespace Evmeria.IM.ClinicalAPI
         /// <param name="clinicalSystemConfig"></param>
         public void ConfigureForClinicalSystem(int clinicalSystemType, Dictionary<string,string> clinicalSystemConfig)
         {
-            //Add the System being configured to the last Key in the dictionary
+            //Add the System being configured to the dictionary, in place of any SystemId key it
+            //already holds in whatever casing
+            foreach (string key in clinicalSystemConfig.Keys.Where(k => k.ToUpper() == "SYSTEMID").ToList()) { clinicalSystemConfig.Remove(key); }
             clinicalSystemConfig.Add("SystemId", clinicalSystemType.ToString());
 
-            // ConfigureSystem reads the type back from the SystemId entry added just above. Add
-            // throws ArgumentException when the caller's dictionary already holds a key spelled
-            // exactly SystemId, and the new entry stays in the caller's dictionary after this
-            // returns.
+            // ConfigureSystem reads the type back from the SystemId entry added just above, the
+            // only one left, and that entry stays in the caller's dictionary after this returns.
             ConfigureSystem(clinicalSystemConfig);
         }
 
@@ -211,9 +211,8 @@ namespace Evmeria.IM.ClinicalAPI
             List<string> configErrors = new List<string>();
             if (string.IsNullOrEmpty(clinicalAPIFolderPath)) { configErrors.Add("ClinicalAPIFolder"); }
 
-            // This switch has no Misys28 case, so that type reaches default and throws. Its error
-            // labels name the configuration properties, such as IPAddress, EmisUci and EmisVol,
-            // rather than dictionary keys.
+            // Its error labels name the configuration properties, such as IPAddress, EmisUci and
+            // EmisVol, rather than dictionary keys.
             switch (systemType)
             {
                 case (int)EvmeriaIMEnums.ClinicalSystemTypes.Emis:
@@ -239,6 +238,10 @@ namespace Evmeria.IM.ClinicalAPI
                     if (string.IsNullOrEmpty(supplierProductId)) { configErrors.Add("ProductId"); }
                     if (string.IsNullOrEmpty(serverAddress))      { configErrors.Add("ServerIPAddress"); }
                     if (port <= 0)  { configErrors.Add("Port"); }
+                    break;
+
+                case (int)EvmeriaIMEnums.ClinicalSystemTypes.Misys28:
+                    if (string.IsNullOrEmpty(supplierProductId)) { configErrors.Add("ProductId"); }
                     break;
 
                 default:

@@ -50,11 +50,15 @@ namespace Evmeria.IM.ClinicalAPI
                 if (m_Provider == null)
                 {
                     // The logger is registered before the provider is requested so that a provider
-                    // part importing the logger contract can be satisfied.
-                    m_Logger = new Evmeria.IM.LoggingService.LoggingService(appConfig);
+                    // part importing the logger contract can be satisfied; a container that already
+                    // holds it from a failed call keeps that one.
+                    if (!m_Container.GetExports<ILoggingService>("logger").Any())
+                    {
+                        m_Logger = new Evmeria.IM.LoggingService.LoggingService(appConfig);
 
-                    //Make Parts Available for Compostion/Use
-                    AttributedModelServices.ComposeExportedValue <ILoggingService>(m_Container, "logger", m_Logger);
+                        //Make Parts Available for Compostion/Use
+                        AttributedModelServices.ComposeExportedValue <ILoggingService>(m_Container, "logger", m_Logger);
+                    }
 
                     //Make the Clinical API Provider available for Composition/Use from base class reference
                     m_Provider = m_Container.GetExportedValue<IClinicalAPIProvider>();

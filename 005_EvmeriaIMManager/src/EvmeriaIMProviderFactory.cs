@@ -42,10 +42,9 @@ namespace Evmeria.IM.Manager
         /// </summary>
         private ILoggingConfig logConfig;
         /// <summary>
-        /// Static, so it is shared by every instance of the factory; each constructor overwrites it
-        /// with the logging service from its own container.
+        /// The logging service from this instance's own container, set by the constructor.
         /// </summary>
-        private static ILoggingService _mLogger;
+        private ILoggingService _mLogger;
         /// <summary>
         /// Configuration passed to every provider request; the constructor sets ClinicalAPIFolder
         /// on it and GetNacCode may set NatCode.
@@ -172,7 +171,7 @@ namespace Evmeria.IM.Manager
                 string methodName = string.Format("{0}.{1}", GetType().Namespace, GetType().Name);
                 // Written through LogWriter first, because the logging service may not exist if
                 // the failure happened during loading or composition.
-                LogWriter.Log(@"IMProviderFactory Exception - Message: {0}, Exception: {1}", methodName, EventLogEntryType.Information, logConfig, ex.Message, ex.ToString());
+                LogWriter.Log(@"IMProviderFactory Exception - Message: {0}, Exception: {1}", methodName, EventLogEntryType.Error, logConfig, ex.Message, ex.ToString());
                 // If the failure came after the container was built but before the logger was
                 // assigned, the logger is resolved here so the exception can also reach it; if
                 // that resolve throws, the new exception replaces the original.
@@ -274,7 +273,7 @@ namespace Evmeria.IM.Manager
         /// <returns></returns>
         public bool GetBulkData(string reportName, string outputDirectory)
         {
-            // Kept as a variable because the catch block changes it and the finally block logs it
+            // Kept as a variable because the catch block and the finally block each log it
             // together with the status.
             string logMessage = "Request GetBulkData()";
             string status = "Successful";
@@ -293,9 +292,9 @@ namespace Evmeria.IM.Manager
             catch (Exception ex)
             {
                 status = "failed";
-                logMessage = string.Format("{0} {1}", logMessage, status);
-                _mLogger.LogError(this, logMessage + "\r\n{0}", new object[] { ex });
-                throw new EvmeriaIMException(logMessage, ex);
+                string failedMessage = string.Format("{0} {1}", logMessage, status);
+                _mLogger.LogError(this, failedMessage + "\r\n{0}", new object[] { ex });
+                throw new EvmeriaIMException(failedMessage, ex);
 
             }
             finally
@@ -812,7 +811,7 @@ namespace Evmeria.IM.Manager
                 // "BulkDataBatchIdentifer=42" gives "42". A line without '=' makes y[1] throw, a
                 // repeated key makes ToDictionary throw, and a missing key makes First throw. Only
                 // the text between the first and second '=' is returned.
-                return File.ReadAllLines(Path.Combine(AssemblyDirectory, _mSystemConfig.ApplicationCode)).Select(x => x.Split('=')).ToDictionary(y => y[0], y => y[1]).Where(x => x.Key == "BulkDataBatchIdentifer").First().Value;
+                return File.ReadAllLines(Path.Combine(AssemblyDirectory, _mSystemConfig.ApplicationCode)).Select(x => x.Split('=')).ToDictionary(y => y[0], y => y[1]).Where(x => x.Key.Trim() == "BulkDataBatchIdentifer").First().Value;
             }
             set
             {
