@@ -47,7 +47,7 @@ namespace Evmeria.IM.Manager
         private ILoggingService _mLogger;
         /// <summary>
         /// Configuration passed to every provider request; the constructor sets ClinicalAPIFolder
-        /// on it and GetNacCode may set NatCode.
+        /// on it and GetNatCode may set NatCode.
         /// </summary>
         private EvmeriaIMConfiguration _mSystemConfig;        
              
@@ -80,44 +80,44 @@ namespace Evmeria.IM.Manager
 
                 // Namespace-qualified type name used as the source label on every LogWriter entry,
                 // for example Evmeria.IM.Manager.EvmeriaIMProviderFactory.
-                string methodName = string.Format("{0}.{1}", GetType().Namespace, GetType().Name);
-                LogWriter.Log("Entered IMProviderFactory - About to setup Module assemblies", methodName, EventLogEntryType.Information, logConfig);
+                string source = string.Format("{0}.{1}", GetType().Namespace, GetType().Name);
+                LogWriter.Log("Entered IMProviderFactory - About to setup Module assemblies", source, EventLogEntryType.Information, logConfig);
                 // CodeBase is the executing assembly's location as a file URI, which shows where
                 // the factory DLL was loaded from.
-                LogWriter.Log(@"Current Executing Dir = {0}", methodName, EventLogEntryType.Information, logConfig, Assembly.GetExecutingAssembly().CodeBase);
+                LogWriter.Log(@"Current Executing Dir = {0}", source, EventLogEntryType.Information, logConfig, Assembly.GetExecutingAssembly().CodeBase);
 
                 _mSystemConfig = appConfig;
                 // Every catalog below is added to this aggregate, so the container can satisfy
                 // imports from any module DLL or ClinicalAPI DLL.
                 var aggCat = new AggregateCatalog();
 
-                LogWriter.Log("IMProviderFactory ModuleAssemblies - Starting Load", methodName, EventLogEntryType.Information, logConfig);
+                LogWriter.Log("IMProviderFactory ModuleAssemblies - Starting Load", source, EventLogEntryType.Information, logConfig);
                 AssemblyCatalog assCat;
                 // Each entry is a path to one assembly file; with the default setting this is a
                 // single logging service DLL, which supplies the ILoggingService resolved further
                 // down.
                 foreach (string item in Properties.Settings.Default.ModuleAssemblies)
                 {
-                    LogWriter.Log("IMProviderFactory ModuleAssemblies - Loading Module {0}", methodName, EventLogEntryType.Information, logConfig, item);
+                    LogWriter.Log("IMProviderFactory ModuleAssemblies - Loading Module {0}", source, EventLogEntryType.Information, logConfig, item);
                     // AssemblyCatalog loads the assembly when it is constructed, so a missing or
                     // unloadable path throws at this point and takes the constructor's catch path.
                     assCat = new AssemblyCatalog(item);
-                    if (assCat == null) { LogWriter.Log("assCat is null", methodName, EventLogEntryType.Information, logConfig); } else { LogWriter.Log("{0}", methodName, EventLogEntryType.Information, logConfig, assCat.Assembly.CodeBase); }
+                    if (assCat == null) { LogWriter.Log("assCat is null", source, EventLogEntryType.Information, logConfig); } else { LogWriter.Log("{0}", source, EventLogEntryType.Information, logConfig, assCat.Assembly.CodeBase); }
                     aggCat.Catalogs.Add(assCat);
                 }
-                LogWriter.Log("IMProviderFactory ModuleAssemblies - Finished Load", methodName, EventLogEntryType.Information, logConfig);
+                LogWriter.Log("IMProviderFactory ModuleAssemblies - Finished Load", source, EventLogEntryType.Information, logConfig);
 
                 // The ClinicalAPI folder comes from the application-scoped setting and replaces
                 // any value the caller put in appConfig.ClinicalAPIFolder.
-                string pulseDataDir = Properties.Settings.Default.ClinicalAPIFolder;
-                LogWriter.Log(string.Format("Clinical API DLL's location - {0}", pulseDataDir), methodName, EventLogEntryType.Information, logConfig);
+                string clinicalAPIFolder = Properties.Settings.Default.ClinicalAPIFolder;
+                LogWriter.Log(string.Format("Clinical API DLL's location - {0}", clinicalAPIFolder), source, EventLogEntryType.Information, logConfig);
                 // Set before the config is exported into the container, so parts that import
                 // appConfig, and every provider call made later, see the same folder.
-                _mSystemConfig.ClinicalAPIFolder = pulseDataDir;
+                _mSystemConfig.ClinicalAPIFolder = clinicalAPIFolder;
                 // DirectoryCatalog throws on a directory that does not exist, so the folder is
                 // created first; an empty folder simply adds no parts.
-                if (!Directory.Exists(pulseDataDir)) { Directory.CreateDirectory(pulseDataDir); }
-                aggCat.Catalogs.Add(new DirectoryCatalog(pulseDataDir));
+                if (!Directory.Exists(clinicalAPIFolder)) { Directory.CreateDirectory(clinicalAPIFolder); }
+                aggCat.Catalogs.Add(new DirectoryCatalog(clinicalAPIFolder));
 
                 // Assembly and directory catalogs are only read when the container builds parts,
                 // so load failures inside a part can surface at the first GetExportedValue call
@@ -156,9 +156,9 @@ namespace Evmeria.IM.Manager
                     controller.Run();
                 }
 
-                // Called after the logging service is assigned, because GetNacCode logs its
+                // Called after the logging service is assigned, because GetNatCode logs its
                 // outcome through _mLogger in its finally block.
-                GetNacCode();
+                GetNatCode();
 
                 // Placeholders are numbered out of argument order: {4} is NatCode, {0} SystemId,
                 // {1} ProductId, {2} IPAddress, {3} Port and {5} ClinicalAPIFolder.
@@ -168,10 +168,10 @@ namespace Evmeria.IM.Manager
             }
             catch (Exception ex)
             {
-                string methodName = string.Format("{0}.{1}", GetType().Namespace, GetType().Name);
+                string source = string.Format("{0}.{1}", GetType().Namespace, GetType().Name);
                 // Written through LogWriter first, because the logging service may not exist if
                 // the failure happened during loading or composition.
-                LogWriter.Log(@"IMProviderFactory Exception - Message: {0}, Exception: {1}", methodName, EventLogEntryType.Error, logConfig, ex.Message, ex.ToString());
+                LogWriter.Log(@"IMProviderFactory Exception - Message: {0}, Exception: {1}", source, EventLogEntryType.Error, logConfig, ex.Message, ex.ToString());
                 // If the failure came after the container was built but before the logger was
                 // assigned, the logger is resolved here so the exception can also reach it; if
                 // that resolve throws, the new exception replaces the original.
@@ -201,7 +201,7 @@ namespace Evmeria.IM.Manager
         /// Fills NatCode from the clinical system only when the configuration left it null or
         /// empty; a value that is already set is kept and the provider is not called.
         /// </summary>
-        private void GetNacCode()
+        private void GetNatCode()
         {
             string status = "Successful";
             try
@@ -817,15 +817,15 @@ namespace Evmeria.IM.Manager
             {
                 // The whole file is read and rewritten, so other key=value lines are kept in their
                 // original order.
-                var ll = File.ReadAllLines(Path.Combine(AssemblyDirectory, _mSystemConfig.ApplicationCode));
-                for (int i = 0; i < ll.Length; i++)
+                var lines = File.ReadAllLines(Path.Combine(AssemblyDirectory, _mSystemConfig.ApplicationCode));
+                for (int i = 0; i < lines.Length; i++)
                 {
-                    var entries = ll[i].Split('=');
+                    var entries = lines[i].Split('=');
                     // The key part is written back exactly as it was, spacing included, and only
                     // the value is replaced; if no line matches, nothing is written and no new key
                     // is added.
                     if (entries[0].Trim() == "BulkDataBatchIdentifer")
-                    { ll[i] = entries[0] + '=' + value; File.WriteAllLines(Path.Combine(AssemblyDirectory, _mSystemConfig.ApplicationCode), ll); }
+                    { lines[i] = entries[0] + '=' + value; File.WriteAllLines(Path.Combine(AssemblyDirectory, _mSystemConfig.ApplicationCode), lines); }
                 }
             }
         }
