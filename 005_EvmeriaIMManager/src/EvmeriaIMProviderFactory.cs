@@ -141,10 +141,9 @@ namespace Evmeria.IM.Manager
 
                 // Every IModuleController export from the module and ClinicalAPI assemblies is
                 // collected here, so adding a DLL that exports one makes it start automatically.
-                IEnumerable<IModuleController> enumerableControllers = _container.GetExportedValues<IModuleController>();
                 // Materialised once so both loops act on the same controller instances and the
                 // container is queried only once.
-                IModuleController[] controllers = enumerableControllers as IModuleController[] ?? enumerableControllers.ToArray();
+                IModuleController[] controllers = _container.GetExportedValues<IModuleController>().ToArray();
                 foreach (var controller in controllers)
                 {
                     controller.Initialize();
@@ -284,10 +283,9 @@ namespace Evmeria.IM.Manager
                 // Read from the key=value file named by ApplicationCode next to this DLL; if that
                 // file or its key is missing, the read throws inside the try and is reported as a
                 // failed GetBulkData.
-                string identifer = BulkDataBatchIdentifer;
                 // The identifier is only read here and never written back, so repeated calls pass
                 // the same identifier until BulkDataBatchIdentifer is set.
-                return provider.GetBulkData(reportName, outputDirectory, identifer);
+                return provider.GetBulkData(reportName, outputDirectory, BulkDataBatchIdentifer);
             }
             catch (Exception ex)
             {
@@ -319,8 +317,7 @@ namespace Evmeria.IM.Manager
                 // that configuration, such as NatCode, take effect on the next request.
                 _mLogger.LogInfo(this, LogMethod.Both, "Request GetCurrentPatientXml()");
                 IClinicalAPIProvider provider = ClinicalAPIProviderFactory.Provider(_mSystemConfig);
-                string strXML = provider.GetPatientCurrent();
-                return strXML;
+                return provider.GetPatientCurrent();
             }
             catch (Exception ex)
             {
@@ -351,8 +348,7 @@ namespace Evmeria.IM.Manager
                 // A provider failure therefore reaches the caller as a EvmeriaIMException whose
                 // InnerException is another EvmeriaIMException that holds the provider's
                 // exception.
-                Evmeria.IM.Interfaces.IClinicalPatient pat = ClinicalPatient.Deserialize(xmlstr);
-                return pat;
+                return ClinicalPatient.Deserialize(xmlstr);
             }
             catch (Exception ex)
             {
@@ -379,8 +375,7 @@ namespace Evmeria.IM.Manager
             {
                 _mLogger.LogInfo(this, LogMethod.Both, "Request GetCurrentPatientXml()");
                 IClinicalAPIProvider provider = ClinicalAPIProviderFactory.Provider(_mSystemConfig);
-                string strXML = provider.GetPatient(nhsNumber);
-                return strXML;
+                return provider.GetPatient(nhsNumber);
             }
             catch (Exception ex)
             {
@@ -409,8 +404,7 @@ namespace Evmeria.IM.Manager
                 // The NHS number is passed to the provider as given, without trimming or
                 // validation.
                 string xmlstr = GetPatientRecordXml(nhsNumber);
-                Evmeria.IM.Interfaces.IClinicalPatient pat = ClinicalPatient.Deserialize(xmlstr);
-                return pat;
+                return ClinicalPatient.Deserialize(xmlstr);
             }
             catch (Exception ex)
             {
@@ -437,8 +431,7 @@ namespace Evmeria.IM.Manager
             {
                 _mLogger.LogInfo(this, LogMethod.Both, "Request PatientSearchXml()");
                 IClinicalAPIProvider provider = ClinicalAPIProviderFactory.Provider(_mSystemConfig);
-                string strXML = provider.PatientSearch(criteria);
-                return strXML;
+                return provider.PatientSearch(criteria);
             }
             catch (Exception ex)
             {
@@ -469,8 +462,7 @@ namespace Evmeria.IM.Manager
                 string xmlstr = PatientSearchXml(criteria);
                 // The whole XML string is parsed into a collection; an empty result depends on
                 // what the provider returns and how Deserialize handles it.
-                Evmeria.IM.Interfaces.IClinicalPatientCol colClinicalPat = ClinicalPatientCol.Deserialize(xmlstr);
-                return colClinicalPat;
+                return ClinicalPatientCol.Deserialize(xmlstr);
             }
             catch (Exception ex)
             {
@@ -501,8 +493,7 @@ namespace Evmeria.IM.Manager
                 // users rather than only the logged-on user's.
                 _mLogger.LogInfo(this, LogMethod.Both, "Request GetOrganisationXml()");
                 IClinicalAPIProvider provider = ClinicalAPIProviderFactory.Provider(_mSystemConfig);
-                string strXML = provider.GetOrganisations(loggedOnUserOnly);
-                return strXML;
+                return provider.GetOrganisations(loggedOnUserOnly);
             }
             catch (Exception ex)
             {
@@ -530,8 +521,7 @@ namespace Evmeria.IM.Manager
                 // The flag is passed straight through, so the typed result covers the same scope
                 // as the Xml method.
                 string xmlstr = GetOrganisationXml(loggedOnUserOnly);
-                Evmeria.IM.Interfaces.IClinicalOrganisationCol org = ClinicalOrganisationCol.Deserialize(xmlstr);
-                return org;
+                return ClinicalOrganisationCol.Deserialize(xmlstr);
             }
             catch (Exception ex)
             {
@@ -560,8 +550,7 @@ namespace Evmeria.IM.Manager
             {
                 _mLogger.LogInfo(this, LogMethod.Both, "Request GetUsersXml()");
                 IClinicalAPIProvider provider = ClinicalAPIProviderFactory.Provider(_mSystemConfig);
-                string strXML = provider.GetUsers();
-                return strXML;
+                return provider.GetUsers();
             }
             catch (Exception ex)
             {
@@ -589,8 +578,7 @@ namespace Evmeria.IM.Manager
                 // Same two-step pattern as the patient methods: the Xml call logs and wraps
                 // provider errors, and this method adds deserialization and a second wrapping.
                 string xmlstr = GetUsersXml();
-                Evmeria.IM.Interfaces.IClinicalUserCol clinicalUserCol = ClinicalUserCol.Deserialize(xmlstr);
-                return clinicalUserCol;
+                return ClinicalUserCol.Deserialize(xmlstr);
 
             }
             catch (Exception ex)
@@ -622,8 +610,7 @@ namespace Evmeria.IM.Manager
                 IClinicalAPIProvider provider = ClinicalAPIProviderFactory.Provider(_mSystemConfig);
                 // The identifier is trimmed before use, so a null identifier throws here and is
                 // reported as a failed update.
-                string strXML = provider.UpdatePatientDemographics(patientIdentifer.Trim(), patientDemographicXml);
-                return strXML;
+                return provider.UpdatePatientDemographics(patientIdentifer.Trim(), patientDemographicXml);
             }
             catch (Exception ex)
             {
@@ -650,8 +637,7 @@ namespace Evmeria.IM.Manager
                 _mLogger.LogInfo(this, LogMethod.Both, "Request UpdatePatientDemographics()");
                 IClinicalAPIProvider provider = ClinicalAPIProviderFactory.Provider(_mSystemConfig);
                 // Trimmed as in the XML overload, so " 123 " reaches the provider as "123".
-                string strRtn = provider.UpdatePatientDemographics(patientIdentifer.Trim(), patient);
-                return strRtn;
+                return provider.UpdatePatientDemographics(patientIdentifer.Trim(), patient);
             }
             catch (Exception ex)
             {
@@ -680,8 +666,7 @@ namespace Evmeria.IM.Manager
             {
                 _mLogger.LogInfo(this, LogMethod.Both, "Request UpdatePatientClinicalEvents()");
                 IClinicalAPIProvider provider = ClinicalAPIProviderFactory.Provider(_mSystemConfig);
-                string strRtn = provider.UpdatePatientClinicalEvents(patientIdentifer, patient);
-                return strRtn;
+                return provider.UpdatePatientClinicalEvents(patientIdentifer, patient);
             }
             catch (Exception ex)
             {
@@ -706,8 +691,7 @@ namespace Evmeria.IM.Manager
             {
                 _mLogger.LogInfo(this, LogMethod.Both, "Request UpdatePatientAppointments()");
                 IClinicalAPIProvider provider = ClinicalAPIProviderFactory.Provider(_mSystemConfig);
-                string strRtn = provider.UpdatePatientAppointments(patientIdentifer, patient);
-                return strRtn;
+                return provider.UpdatePatientAppointments(patientIdentifer, patient);
             }
             catch (Exception ex)
             {
@@ -741,8 +725,7 @@ namespace Evmeria.IM.Manager
                 // carries the records to remove.
                 _mLogger.LogInfo(this, LogMethod.Both, "Request DeleteFromPatient()");
                 IClinicalAPIProvider provider = ClinicalAPIProviderFactory.Provider(_mSystemConfig);
-                string strRtn = provider.DeleteFromPatient(patientIdentifer, patient, reasonForDeletion);
-                return strRtn;
+                return provider.DeleteFromPatient(patientIdentifer, patient, reasonForDeletion);
             }
             catch (Exception ex)
             {
