@@ -121,15 +121,13 @@ namespace Evmeria.IM.ClinicalAPI
             serverAddress           = clinicalSystemConfig.FirstOrDefault(e => e.Key.ToUpper() == ServerIPAddress.ToUpper()).Value;
 
             //Check Port is Numeric, if not set port = 0...
-            KeyValuePair<string, string> portConfig = clinicalSystemConfig.FirstOrDefault(e => e.Key.ToUpper() == Port.ToUpper());
             // For example null, "" or "80a" all leave port at 0 without an exception, while "1433"
             // gives 1433.
-            int.TryParse(portConfig.Value, out port);
+            int.TryParse(clinicalSystemConfig.FirstOrDefault(e => e.Key.ToUpper() == Port.ToUpper()).Value, out port);
          
-            KeyValuePair<string, string> systemConfig = clinicalSystemConfig.FirstOrDefault(e => e.Key.ToUpper() == SystemId.ToUpper());
             // A missing or non-numeric SystemId also parses to 0, and the switch then decides
             // whether 0 is an accepted type.
-            int.TryParse(systemConfig.Value, out systemType);
+            int.TryParse(clinicalSystemConfig.FirstOrDefault(e => e.Key.ToUpper() == SystemId.ToUpper()).Value, out systemType);
 
             clinicalAPIFolderPath   = clinicalSystemConfig.FirstOrDefault(e => e.Key.ToUpper() == ClinicalAPIFolderPath.ToUpper()).Value;
             appConfigLocation       = clinicalSystemConfig.FirstOrDefault(e => e.Key.ToUpper() == AppConfigLocation.ToUpper()).Value;
@@ -185,7 +183,7 @@ namespace Evmeria.IM.ClinicalAPI
             if (configErrors.Count > 0)
             {
                 string errorMessage = "The following items were missing from the 'systemConfig'...  Please correct and try again." + Environment.NewLine;
-                foreach (var item in configErrors) { errorMessage += Environment.NewLine + "1- " + item.ToString(); }
+                foreach (var item in configErrors) { errorMessage += Environment.NewLine + "1- " + item; }
                 // For Emis with only ProductId and ClinicalAPIFolder supplied, the message lists
                 // ServerIPAddress, UCI and VOL, each on its own line prefixed "1- ".
                 throw new KeyNotFoundException(errorMessage);
@@ -253,7 +251,7 @@ namespace Evmeria.IM.ClinicalAPI
             if (configErrors.Count > 0)
             {
                 string errorMessage = "The following items were missing from the 'systemConfig'...  Please correct and try again."+Environment.NewLine;
-                foreach (var item in configErrors)      { errorMessage += Environment.NewLine + "1- " + item.ToString(); }
+                foreach (var item in configErrors)      { errorMessage += Environment.NewLine + "1- " + item; }
                 throw new KeyNotFoundException(errorMessage);
             }
         }

@@ -61,14 +61,7 @@ namespace Evmeria.IM.ClinicalAPI
                 {
                     iNhsNo = ConvertToIntArray(input);
 
-                    if (Validator())
-                    {
-                        validated = true;
-                    }
-                    else
-                    {
-                        validated = false;
-                    }
+                    validated = Validator();
                 }
             }
             catch

@@ -31,7 +31,7 @@ namespace Evmeria.IM.ClinicalAPI.DataMappings
             }
             catch (XmlException xEx)
             {
-                throw new XmlException(string.Format("Failed to Serialise {0}", typeof(T).ToString()), xEx);
+                throw new XmlException(string.Format("Failed to Serialise {0}", typeof(T)), xEx);
             }
 
             return xml;
@@ -59,7 +59,7 @@ namespace Evmeria.IM.ClinicalAPI.DataMappings
             }
             catch (XmlException xEx)
             {
-                throw new XmlException(string.Format("Failed to Deserialise {0}", typeof(T).ToString()), xEx);
+                throw new XmlException(string.Format("Failed to Deserialise {0}", typeof(T)), xEx);
             }
 
             return targetObject;
